@@ -1,5 +1,63 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
 namespace ASCOM.SimpleGpUsb
 {
+	/// <summary>
+	/// The SiLabs CP210x dongle on the control port, driven through SiLabs' CP210xRuntime.dll.
+	/// One instance serves the process.
+	/// </summary>
+	public class CP210xRuntime
+	{
+		private static readonly IntPtr INVALID_HANDLE_VALUE = new IntPtr(-1);
+		private const uint GENERIC_READ_WRITE = 0xC0000000;
+		private const uint OPEN_EXISTING = 3;
+
+		public static readonly CP210xRuntime Instance = new CP210xRuntime();
+
+		private IntPtr m_Handle = INVALID_HANDLE_VALUE;
+
+		[DllImport("kernel32.dll", SetLastError = true)]
+		private static extern IntPtr CreateFile(string fileName, uint desiredAccess, uint shareMode,
+			IntPtr securityAttributes, uint creationDisposition, uint flagsAndAttributes, IntPtr templateFile);
+
+		[DllImport("kernel32.dll", SetLastError = true)]
+		private static extern bool CloseHandle(IntPtr handle);
+
+		[DllImport("CP210xRuntime.dll")]
+		private static extern int CP210xRT_WriteLatch(IntPtr handle, ushort mask, ushort latch);
+
+		/// <summary>
+		/// Open the control port, for example "COM3"; throws, naming the port, when it can't be opened.
+		/// </summary>
+		public void Open(string portName)
+		{
+			IntPtr handle = CreateFile(@"\\.\" + portName, GENERIC_READ_WRITE, 0, IntPtr.Zero, OPEN_EXISTING, 0, IntPtr.Zero);
+			if (handle == INVALID_HANDLE_VALUE) {
+				throw new IOException("Cannot open the CP210x dongle on control port '" + portName + "'");
+			}
+			m_Handle = handle;
+		}
+
+		/// <summary>
+		/// Close the control port.
+		/// </summary>
+		public void Close()
+		{
+			CloseHandle(m_Handle);
+			m_Handle = INVALID_HANDLE_VALUE;
+		}
+
+		/// <summary>
+		/// Set the given pins to the matching bits of value.
+		/// </summary>
+		public CP210xReturnCode WriteGPIOPins(CP210xGPIOPins pins, ushort value)
+		{
+			return (CP210xReturnCode) CP210xRT_WriteLatch(m_Handle, (ushort) pins, value);
+		}
+	}
+
 	/// <summary>
 	/// Register all (I/O) pins on the SiLabs dongle in use as enums.
 	/// </summary>
