@@ -22,7 +22,7 @@ namespace ASCOM.SimpleGpUsb
 		private Thread m_DeclinationExecutor;
 		
 		/// <summary>
-		/// Each queue is also the lock object for its own Enqueue and Dequeue calls.
+		/// Each queue is also the lock object for its own Enqueue, Peek and Dequeue calls.
 		/// </summary>
 		private readonly Queue<GuidingInstruction>[] m_AxisInstructions = new Queue<GuidingInstruction>[2];
 		
@@ -49,13 +49,13 @@ namespace ASCOM.SimpleGpUsb
 				case GuideDirections.guideWest:
 					lock (m_AxisInstructions[AXIS_RA]) {
 						m_AxisInstructions[AXIS_RA].Enqueue(new GuidingInstruction(direction, duration));
-					}
 			
-					// A thread is started only when none is alive for the axis. Otherwise the
-					// running thread picks the new instruction up from the queue.
-					if ((m_RightAscensionExecutor == null) || (!m_RightAscensionExecutor.IsAlive)) {
-						m_RightAscensionExecutor = new Thread(new ParameterizedThreadStart(ExecuteGuidingQueue));
-						m_RightAscensionExecutor.Start(m_AxisInstructions[AXIS_RA]);
+						// A thread is started only when the queue was empty, as the running thread keeps
+						// its instruction queued until done. Otherwise it picks the new one up from the queue.
+						if (m_AxisInstructions[AXIS_RA].Count == 1) {
+							m_RightAscensionExecutor = new Thread(new ParameterizedThreadStart(ExecuteGuidingQueue));
+							m_RightAscensionExecutor.Start(m_AxisInstructions[AXIS_RA]);
+						}
 					}
 
 					// if not dual axis then wait until right ascension thread complete
@@ -74,11 +74,11 @@ namespace ASCOM.SimpleGpUsb
 				
 					lock (m_AxisInstructions[AXIS_DEC]) {
 						m_AxisInstructions[AXIS_DEC].Enqueue(new GuidingInstruction(direction, duration));
-					}
 			
-					if ((m_DeclinationExecutor == null) || (!m_DeclinationExecutor.IsAlive)) {
-						m_DeclinationExecutor = new Thread(new ParameterizedThreadStart(ExecuteGuidingQueue));
-						m_DeclinationExecutor.Start(m_AxisInstructions[AXIS_DEC]);
+						if (m_AxisInstructions[AXIS_DEC].Count == 1) {
+							m_DeclinationExecutor = new Thread(new ParameterizedThreadStart(ExecuteGuidingQueue));
+							m_DeclinationExecutor.Start(m_AxisInstructions[AXIS_DEC]);
+						}
 					}
 					break;
 			}
@@ -114,7 +114,7 @@ namespace ASCOM.SimpleGpUsb
 				GuidingInstruction guideInstruction;
 	
 				lock (instructionQueue) {
-					guideInstruction = instructionQueue.Dequeue();
+					guideInstruction = instructionQueue.Peek();
 				}
 	
 				// Each pulse sets one pin, sleeps for Duration milliseconds and clears the pin.
@@ -151,6 +151,14 @@ namespace ASCOM.SimpleGpUsb
 
 					// Reset output pin
 					CP210xRuntime.Instance.WriteGPIOPins(CP210xGPIOPins.GPIO_2, 0x00);				
+				}
+	
+				// The thread ends under the lock once the queue is empty, so a new instruction starts a new thread.
+				lock (instructionQueue) {
+					instructionQueue.Dequeue();
+					if (instructionQueue.Count == 0) {
+						return;
+					}
 				}
 			}
 		}
