@@ -1,6 +1,4 @@
 using System;
-using ASCOM;
-using ASCOM.Interface;
 using ASCOM.Helper;
 
 namespace ASCOM.SimpleGpUsb
