@@ -117,11 +117,10 @@ namespace ASCOM.SimpleGpUsb
 				}
 	
 				// Each pulse sets one pin, sleeps for Duration milliseconds and clears the pin.
-				// Pulses on one axis therefore run strictly one after another. The value written
-				// equals the pin's bit, for example 0x08 for GPIO_3.
+				// Pulses on one axis therefore run strictly one after another.
 				if (guideInstruction.Direction == GuideDirections.guideEast) {
 					// GuideEast
-					CP210xRuntime.Instance.WriteGPIOPins(CP210xGPIOPins.GPIO_0, 0x01);
+					CP210xRuntime.Instance.WriteGPIOPins(CP210xGPIOPins.GPIO_0, (ushort) CP210xGPIOPins.GPIO_0);
 					Thread.Sleep(guideInstruction.Duration);
 
 					// Reset output pin
@@ -129,7 +128,7 @@ namespace ASCOM.SimpleGpUsb
 				}
 				if (guideInstruction.Direction == GuideDirections.guideWest) {
 					// GuideWest
-					CP210xRuntime.Instance.WriteGPIOPins(CP210xGPIOPins.GPIO_3, 0x08);
+					CP210xRuntime.Instance.WriteGPIOPins(CP210xGPIOPins.GPIO_3, (ushort) CP210xGPIOPins.GPIO_3);
 					Thread.Sleep(guideInstruction.Duration);
 
 					// Reset output pin
@@ -137,7 +136,7 @@ namespace ASCOM.SimpleGpUsb
 				}
 				if (guideInstruction.Direction == GuideDirections.guideNorth) {
 					// GuideNorth
-					CP210xRuntime.Instance.WriteGPIOPins(CP210xGPIOPins.GPIO_1, 0x02);
+					CP210xRuntime.Instance.WriteGPIOPins(CP210xGPIOPins.GPIO_1, (ushort) CP210xGPIOPins.GPIO_1);
 					Thread.Sleep(guideInstruction.Duration);
 
 					// Reset output pin
@@ -145,7 +144,7 @@ namespace ASCOM.SimpleGpUsb
 				}
 				if (guideInstruction.Direction == GuideDirections.guideSouth) {
 					// GuideSouth
-					CP210xRuntime.Instance.WriteGPIOPins(CP210xGPIOPins.GPIO_2, 0x04);
+					CP210xRuntime.Instance.WriteGPIOPins(CP210xGPIOPins.GPIO_2, (ushort) CP210xGPIOPins.GPIO_2);
 					Thread.Sleep(guideInstruction.Duration);
 
 					// Reset output pin
